@@ -93,7 +93,7 @@ public class BossBehaviour : MonoBehaviour
         if (health <= 0)
         {
             Instantiate(boosDeath, bossAnim.gameObject.transform.position, Quaternion.identity);
-            GameController.gameVariables.UpdateProgress(GameController.GameProgress.FIRST_BOSS_DEFEATED);
+            GameController.gameVariables.UpdateProgress((int)GameController.GameProgress.FIRST_BOSS_DEFEATED);
             GameController.gameVariables.audioS.Stop();
             goldChest.SetActive(true);
             Destroy(gameObject);

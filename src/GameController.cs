@@ -67,6 +67,12 @@ public class GameController : MonoBehaviour {
 	//how far the story has progressed
 	public GameProgress gameProgress;
 
+	//indexes into audioClip for the tracks that are played by name
+	public enum GameMusics{
+		OPEN_AIR = 2,
+		BOSS_BATTLE = 3
+	}
+
 
 	public int numOfDiamonds;
 	public int progressID;

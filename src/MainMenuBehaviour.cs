@@ -140,7 +140,7 @@ public class MainMenuBehaviour : MonoBehaviour
     /// </summary>
     IEnumerator LoadiData()
     {
-        if (File.Exists (Application.persistentDataPath + "/savefile.dat") == true) 
+        if (File.Exists (Application.persistentDataPath + "/saveRed.dat") == true) 
         {
             selectionSound.Play ();
             GameControl.variables.menuMove = false;
@@ -154,9 +154,10 @@ public class MainMenuBehaviour : MonoBehaviour
 		} 
 		else 
 		{
-			// The arrow was already hidden before this coroutine ran, and menuMove is still set,
-			// so further presses are ignored.
+			// The arrow was hidden before this coroutine ran; showing it again keeps the menu
+			// usable, since menuMove is still set.
 			errorSound.Play ();
+			arrowSprite.enabled = true;
 		}
     }
 }

@@ -31,8 +31,24 @@
                 StartCoroutine(EndingStart());
             }
         }
+        /// <summary>
+        /// Each Attack press shows the next page; the last page leads to the ending.
+        /// </summary>
         void Update()
         {
+            if (Input.GetButtonDown("Attack") && GameControl.variables.canInteract && isTouched && isReading)
+            {
+                if (melchiorStoryNum < text.Length - 1)
+                {
+                    isReading = false;
+                    StartCoroutine(NextText(melchiorStoryNum, melchiorStoryNum + 1));
+                }
+                else if (melchiorStoryNum == text.Length - 1)
+                {
+                    isReading = false;
+                    StartCoroutine(NextText3(melchiorStoryNum, melchiorStoryNum + 1));
+                }
+            }
         } //Text Management
         IEnumerator NextText(int textNumber, int storyNumber)
         {

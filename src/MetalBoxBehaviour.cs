@@ -53,7 +53,7 @@ public class MetalBoxBehaviour : MonoBehaviour
                 {
                     // Progress advances before the window opens, so a second hit falls under the
                     // next case and cannot replay this scene.
-                    GameController.gameVariables.UpdateProgress(GameController.GameProgress.NPCTALK);
+                    GameController.gameVariables.UpdateProgress((int)GameController.GameProgress.FIRSTMETALFOUND);
                     winCont = textBox.GetComponent<GeneralWindowControl>();
                     winCont.texts = texts;
                     winCont.windowType = GeneralWindowControl.WindowType.CUTSCENE;
@@ -66,7 +66,7 @@ public class MetalBoxBehaviour : MonoBehaviour
 
                 if (isPlayerInTrigger)
                 {
-                    GameController.gameVariables.UpdateProgress(GameController.GameProgress.IGORFIRSTMETALHIT);
+                    GameController.gameVariables.UpdateProgress((int)GameController.GameProgress.METALFOUNDAFTERTALK);
                     winCont = textBox.GetComponent<GeneralWindowControl>();
                     winCont.texts = texts;
                     winCont.windowType = GeneralWindowControl.WindowType.CUTSCENE;
