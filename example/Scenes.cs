@@ -277,7 +277,7 @@ public static class Scenes
 
         var canvas = new GameObject("Canvas");
         var ui = canvas.AddComponent<UIController>();
-        new GameObject("EventSystem", typeof(EventSystem));
+        var events = new GameObject("EventSystem", typeof(EventSystem)).GetComponent<EventSystem>();
         ui.diamondInd = Off(Obj("GemCounter", 0, 0, canvas.transform, typeof(Text), typeof(DiamonInd)));
         ui.diamondInd.GetComponent<DiamonInd>().diamonds = ui.diamondInd.GetComponent<Text>();
 
@@ -287,7 +287,7 @@ public static class Scenes
         wc.anim = win.GetComponent<Animator>();
         wc.uiControl = ui;
         wc.clips = new[] { Clip("WindowNext"), Clip("WindowClose") };
-        wc.eventSys = EventSystem.current;
+        wc.eventSys = events;
         wc.nextArrow = Obj("NextArrow", 0, -1, win.transform);
         wc.buttonsMenu = Off(Obj("SaveButtons", 0, -1, win.transform));
         Button yes = MakeButton("Yes", 0f, wc.buttonsMenu.transform, b => { });

@@ -212,7 +212,7 @@ namespace UnityEngine
                 bool engine = t.Assembly == typeof(World).Assembly;
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsNotSerialized || f.IsInitOnly && !engine || (!engine && !f.IsPublic)) continue;
+                    if (f.IsDefined(typeof(NonSerializedAttribute)) || f.IsInitOnly && !engine || (!engine && !f.IsPublic)) continue;
                     f.SetValue(to, MapValue(f.GetValue(from), map));
                 }
             }
