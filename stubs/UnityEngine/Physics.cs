@@ -42,13 +42,14 @@ namespace UnityEngine
         }
 
         internal virtual Vector2 Size => Vector2.zero;
+        internal virtual Vector2 Center => offset;
 
         internal (Vector2 min, Vector2 max) Bounds
         {
             get
             {
                 Vector3 s = transform.lossyScale;
-                Vector2 c = (Vector2)transform.position + new Vector2(offset.x * s.x, offset.y * s.y);
+                Vector2 c = (Vector2)transform.position + new Vector2(Center.x * s.x, Center.y * s.y);
                 Vector2 h = new Vector2(Math.Abs(Size.x * s.x) / 2, Math.Abs(Size.y * s.y) / 2);
                 return (c - h, c + h);
             }
@@ -73,6 +74,7 @@ namespace UnityEngine
     {
         public Vector2[] points = { new Vector2(-0.5f, -0.5f), new Vector2(0.5f, -0.5f), new Vector2(0.5f, 0.5f), new Vector2(-0.5f, 0.5f) };
         internal override Vector2 Size => new Vector2(points.Max(p => p.x) - points.Min(p => p.x), points.Max(p => p.y) - points.Min(p => p.y));
+        internal override Vector2 Center => offset + new Vector2(points.Max(p => p.x) + points.Min(p => p.x), points.Max(p => p.y) + points.Min(p => p.y)) / 2;
     }
 
     public struct ContactPoint2D
