@@ -59,8 +59,7 @@ public class ExitMenuActive : MonoBehaviour
             player.SetActive(false);
             player.GetComponent<Rigidbody2D>().isKinematic = false;
             GameControl.variables.canMove = true;
-            GameControl.variables.lifes.enabled = false;
-            GameControl.variables.diamonds.enabled = false;
+            GameControl.variables.TurnOffUI();
             GameControl.variables.fastFade = true;
             GameControl.variables.fadeIn = true;
            StartCoroutine(BackToMain());     
