@@ -12,7 +12,7 @@ using UnityEngine.UI;
 
 int start = args.Length > 0 ? int.Parse(args[0]) : 3;
 Scenes.Register();
-if (start != 0 && start != 3) Host.Load(3);
+if (start == 4 || start == 6) Host.Load(3);
 Host.Load(start);
 Console.WriteLine("Buttons: Submit Jump Attack Special Special2 Special3 Cancel; keys: Escape Return UpArrow DownArrow LeftArrow RightArrow;");
 Console.WriteLine("left, right, stop move the hero; wait N lets N seconds pass; quit ends.");

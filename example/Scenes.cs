@@ -186,11 +186,10 @@ public static class Scenes
         return Host.Prefab(go);
     }
 
-    // ---- scene 3: the main menu, where the persistent GameController lives ----
-
-    static void MainMenuScene()
+    /// <summary>The persistent GameController, which the menu and the level scenes hold: the first
+    /// one to wake stays, a later one removes itself.</summary>
+    static void Persistent()
     {
-        Camera cam = MainCamera();
         var gcObj = new GameObject("GameController", typeof(AudioSource));
         var gc = gcObj.AddComponent<GameController>();
         gc.audioS = gcObj.GetComponent<AudioSource>();
@@ -205,7 +204,14 @@ public static class Scenes
         fader.fadeSpeed = 2f;
         fader.sceneToLoad = 2;
         gc.fader.SetActive(false);
+    }
 
+    // ---- scene 3: the main menu ----
+
+    static void MainMenuScene()
+    {
+        Camera cam = MainCamera();
+        Persistent();
         SplashBehaviour splash = Splash();
         var canvas = new GameObject("Canvas");
         var menu = Obj("MainMenu", 0, 0, null).AddComponent<MainMenu>();
@@ -269,6 +275,7 @@ public static class Scenes
     static void LevelScene()
     {
         MainCamera();
+        Persistent();
         Obj("NewGameSpawn", 0, 0.5f, null).tag = "NewGameSpawn";
         var ground = Obj("Ground", 0, -0.5f, null);
         ground.tag = "Ground";

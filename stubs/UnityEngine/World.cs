@@ -34,6 +34,8 @@ namespace UnityEngine
             time = unscaledTime = fixedAccumulator = 0;
             frame = 0; scene = -1; pendingLoad = -1; quitRequested = false;
             Time.timeScale = 1f;
+            Screen.fullScreen = Cursor.visible = true;
+            Cursor.lockState = CursorLockMode.None;
             Input.Reset();
             Physics2D.Reset();
             EventSystems.EventSystem.Reset();
