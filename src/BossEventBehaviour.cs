@@ -46,6 +46,10 @@ public class BossEventBehaviour : MonoBehaviour {
 		{
 			startText[b] = startText[b].Replace("NLINE", "\n");
 		}
+		for(int b = 0; b <= endTexts.Length -1; b++)
+		{
+			endTexts[b] = endTexts[b].Replace("NLINE", "\n");
+		}
 	}
 
 	/// <summary>

@@ -27,9 +27,11 @@ public class CreditsBehaviour : MonoBehaviour
 
 	void Update () 
 	{
-		// Cancel skips the credits at any time and reloads scene 0.
+		// Cancel skips the credits at any time and reloads scene 0. Looping is set back on first,
+		// so GameController does not take the stopped track 8 as finished and start track 9.
 		if (Input.GetButtonDown ("Cancel")) 
 		{
+			GameController.gameVariables.audioS.loop = true;
 			GameController.gameVariables.audioS.Stop();
 			Application.LoadLevel (0);
 		}

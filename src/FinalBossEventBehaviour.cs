@@ -105,9 +105,10 @@ public class FinalBossEventBehaviour : MonoBehaviour
 		GameController.gameVariables.ChangeMusic ((int)GameController.GameMusics.BOSS_BATTLE);
 		yield return new WaitForSeconds(0.5f);
 		anim.SetTrigger ("Attack");
-		// Looks up FinalBossBehaviour on the animator's parents twice; both calls must find it.
+		// Looks up FinalBossBehaviour on the animator's parents; every call must find it. The loop
+		// runs on the boss itself, so it ends when the boss is destroyed.
 		anim.gameObject.GetComponentInParent <FinalBossBehaviour> ().activeBoos = true;
-		StartCoroutine(anim.gameObject.GetComponentInParent <FinalBossBehaviour> ().BossSequence());
+		anim.gameObject.GetComponentInParent <FinalBossBehaviour> ().StartCoroutine(anim.gameObject.GetComponentInParent <FinalBossBehaviour> ().BossSequence());
 		// The growl plays at the world origin, not at the boss.
 		AudioSource.PlayClipAtPoint(growl, Vector3.zero);
 	}
