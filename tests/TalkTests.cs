@@ -388,7 +388,7 @@ public class TalkTests : GameTest
         NewLevel();
         var tlk = Talker(PIP, -20);
         var boss = Obj("BossEvent", 0, 0, null).AddComponent<BossEventBehaviour>();
-        boss.startText = new string[0];
+        boss.startText = boss.endTexts = new string[0];
         boss.melchior = Obj("Melchior", 8, 0, null);
         boss.SFX = Effect("BossSFX");
         var fin = Obj("FinalTalk", 0, 0, null).AddComponent<FinalTalkBehaviour>();
