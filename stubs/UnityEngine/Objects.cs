@@ -24,6 +24,10 @@ namespace UnityEngine
         public override int GetHashCode() => base.GetHashCode();
         public override string ToString() => name;
 
+        /// <summary>Using a destroyed object throws, as in the engine.</summary>
+        internal static T Alive<T>(T o) where T : Object =>
+            o.destroyed ? throw new MissingReferenceException($"The object of type '{o.GetType().Name}' has been destroyed but you are still trying to access it.") : o;
+
         public static T Instantiate<T>(T original) where T : Object => (T)World.Instantiate(original, null, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
             => (T)World.Instantiate(original, position, rotation);
@@ -55,10 +59,11 @@ namespace UnityEngine
             World.Created(this);
         }
 
-        public Transform transform => (Transform)components[0];
+        public Transform transform => Alive(this).tr;
+        internal Transform tr => (Transform)components[0];
         public GameObject gameObject => this;
         public bool activeSelf => activeFlag;
-        public bool activeInHierarchy => activeFlag && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
+        public bool activeInHierarchy => activeFlag && (tr.parentT == null || tr.parentT.go.activeInHierarchy);
 
         internal void Attach(Component c)
         {
@@ -93,6 +98,7 @@ namespace UnityEngine
 
         public void SetActive(bool value)
         {
+            Alive(this);
             if (activeFlag == value) return;
             var before = World.ActiveStates(this);
             activeFlag = value;
@@ -116,8 +122,8 @@ namespace UnityEngine
     public class Component : Object
     {
         internal GameObject go;
-        public GameObject gameObject => go;
-        public Transform transform => go.transform;
+        public GameObject gameObject => Alive(this).go;
+        public Transform transform => Alive(this).go.transform;
         public string tag { get { return go.tag; } set { go.tag = value; } }
         public T GetComponent<T>() => go.GetComponent<T>();
         public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
@@ -191,6 +197,11 @@ namespace UnityEngine
     }
 
     public class YieldInstruction { }
+
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message) { }
+    }
 
     public sealed class Coroutine : YieldInstruction
     {

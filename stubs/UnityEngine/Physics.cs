@@ -32,9 +32,9 @@ namespace UnityEngine
         {
             get
             {
-                for (Transform t = transform; t != null; t = t.parent)
+                for (Transform t = go.tr; t != null; t = t.parentT)
                 {
-                    var rb = t.gameObject.GetComponent<Rigidbody2D>();
+                    var rb = t.go.GetComponent<Rigidbody2D>();
                     if (rb != null) return rb;
                 }
                 return null;
@@ -198,6 +198,17 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>An object being destroyed leaves its contacts at once, while the other side can still read it.</summary>
+        internal static void Leave(GameObject root)
+        {
+            var gone = new HashSet<GameObject>(World.Subtree(root));
+            foreach (var pair in contacts.Where(p => gone.Contains(p.Value.a.go) || gone.Contains(p.Value.b.go)).ToList())
+            {
+                contacts.Remove(pair.Key);
+                if (pair.Value.trigger) SendPair(pair.Value.a, pair.Value.b, "OnTriggerExit2D");
+            }
+        }
+
         static void SendPair(Collider2D a, Collider2D b, string message)
         {
             Vector2 point = Vector2.zero;
@@ -215,9 +226,9 @@ namespace UnityEngine
             object arg = other;
             if (message == "OnCollisionEnter2D")
                 arg = new Collision2D { collider = other, rigidbody = other.attachedRigidbody, contacts = new[] { new ContactPoint2D { point = point } } };
-            World.SendToObject(self.gameObject, message, arg);
+            World.SendToObject(self.go, message, arg);
             Rigidbody2D body = self.attachedRigidbody;
-            if (body != null && body.gameObject != self.gameObject) World.SendToObject(body.gameObject, message, arg);
+            if (body != null && body.go != self.go) World.SendToObject(body.go, message, arg);
         }
     }
 }

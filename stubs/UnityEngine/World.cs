@@ -64,7 +64,7 @@ namespace UnityEngine
         {
             go.prefab = true;
             pending.Remove(go);
-            foreach (Transform c in go.transform.children) MarkPrefab(c.gameObject);
+            foreach (Transform c in go.tr.children) MarkPrefab(c.go);
         }
 
         internal static void ComponentAdded(Component c)
@@ -103,8 +103,8 @@ namespace UnityEngine
         internal static IEnumerable<GameObject> Subtree(GameObject root)
         {
             yield return root;
-            foreach (Transform c in root.transform.children.ToList())
-                foreach (GameObject g in Subtree(c.gameObject)) yield return g;
+            foreach (Transform c in root.tr.children.ToList())
+                foreach (GameObject g in Subtree(c.go)) yield return g;
         }
 
         internal static void ActivationChanged(GameObject root, Dictionary<GameObject, bool> before)
@@ -138,7 +138,8 @@ namespace UnityEngine
             {
                 if (go.live && go.activeInHierarchy)
                     foreach (GameObject g in Subtree(go)) DeactivateComponents(g);
-                go.transform.SetParent(null);
+                Physics2D.Leave(go);
+                go.tr.SetParent(null);
                 MarkDestroyed(go);
             }
             else if (obj is Component c && !(c is Transform))
@@ -167,7 +168,7 @@ namespace UnityEngine
 
         internal static Object Instantiate(Object original, Vector3? position, Quaternion? rotation)
         {
-            GameObject src = original as GameObject ?? ((Component)original).gameObject;
+            GameObject src = original as GameObject ?? ((Component)original).go;
             var map = new Dictionary<Object, Object>();
             cloning = true;
             GameObject clone;
@@ -266,7 +267,7 @@ namespace UnityEngine
         /// <summary>Logs a script's exception and goes on with the next script, as the engine does.</summary>
         internal static void Error(Component target, string name, Exception e)
         {
-            string text = $"{e.GetType().Name} in {target.GetType().Name}.{name} on '{target.gameObject?.name}': {e.Message}";
+            string text = $"{e.GetType().Name} in {target.GetType().Name}.{name} on '{target.go?.name}': {e.Message}";
             errors.Add(text + "\n" + e.StackTrace);
             Console.Error.WriteLine(text);
         }
@@ -280,7 +281,7 @@ namespace UnityEngine
         /// <summary>Physics messages reach the scripts of an active object, enabled or not.</summary>
         internal static void SendToObject(GameObject go, string name, object arg)
         {
-            if (go == null || !go.live || !go.activeInHierarchy) return;
+            if (ReferenceEquals(go, null) || go.destroyed || !go.live || !go.activeInHierarchy) return;
             foreach (Component c in go.components.ToList())
                 if (c is MonoBehaviour mb && mb.awoken && !c.destroyed && go.activeInHierarchy) Send(c, name, arg, true);
         }
@@ -373,7 +374,7 @@ namespace UnityEngine
         /// sends OnLevelWasLoaded to every active script.</summary>
         internal static void LoadNow(int index)
         {
-            foreach (GameObject go in objects.Where(g => g.transform.parent == null && !g.keep && !g.prefab).ToList())
+            foreach (GameObject go in objects.Where(g => g.tr.parentT == null && !g.keep && !g.prefab).ToList())
                 DestroyNow(go);
             destroys.RemoveAll(d => d.obj == null);
             scene = index;
