@@ -26,7 +26,11 @@ public class MetalBoxBehaviour : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        
+        // Turns the NLINE marker into a real line break before the cutscene texts are shown.
+        for (int i = 0; i <= texts.Length - 1; i++)
+        {
+            texts[i] = texts[i].Replace("NLINE", "\n");
+        }
     }
 
     /// <summary>

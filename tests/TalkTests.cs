@@ -60,7 +60,7 @@ public class TalkTests : GameTest
         var mb = go.AddComponent<MetalBoxBehaviour>();
         mb.death = Effect("MetalBreak");
         mb.diamond = Gem();
-        mb.texts = new[] { "Metal!", "Hm." };
+        mb.texts = new[] { "MetalNLINE!", "Hm." };
         mb.textBox = window;
         mb.uiControl = UI;
         return go;
@@ -125,7 +125,7 @@ public class TalkTests : GameTest
         WalkTo(-8);
         Press("Attack", 1.1f);
         At(P.METALFOUNDAFTERTALK);
-        Assert.Equal("Metal!|Hm.", Read());
+        Assert.Equal("Metal\n!|Hm.", Read());
         Press("Attack", 1.1f);
         Assert.True(box.activeSelf);
         WalkTo(-5);
@@ -154,7 +154,7 @@ public class TalkTests : GameTest
         WalkTo(-8);
         Press("Attack", 1.1f);
         At(P.FIRSTMETALFOUND);
-        Assert.Equal("Metal!|Hm.", Read());
+        Assert.Equal("Metal\n!|Hm.", Read());
         Press("Attack", 1.1f);
         Assert.True(box.activeSelf);
         WalkTo(-5);
@@ -388,7 +388,6 @@ public class TalkTests : GameTest
         NewLevel();
         var tlk = Talker(PIP, -20);
         var boss = Obj("BossEvent", 0, 0, null).AddComponent<BossEventBehaviour>();
-        boss.startText = boss.endTexts = new string[0];
         boss.melchior = Obj("Melchior", 8, 0, null);
         boss.SFX = Effect("BossSFX");
         var fin = Obj("FinalTalk", 0, 0, null).AddComponent<FinalTalkBehaviour>();

@@ -55,7 +55,11 @@ namespace UnityEngine
             if (pending.Count == 0) return;
             var wake = pending.Where(g => !g.prefab && !g.destroyed).ToList();
             pending.Clear();
-            foreach (GameObject go in wake) go.live = true;
+            foreach (GameObject go in wake)
+            {
+                go.live = true;
+                foreach (Component c in go.components) Deserialized(c);
+            }
             foreach (GameObject go in wake)
                 if (go.activeInHierarchy) ActivateComponents(go);
         }
@@ -175,7 +179,11 @@ namespace UnityEngine
             try { clone = CloneTree(src, null, map); }
             finally { cloning = false; }
             foreach (var pair in map)
-                if (pair.Key is Component c && !(c is Transform)) CopyFields(c, (Component)pair.Value, map);
+                if (pair.Key is Component c && !(c is Transform))
+                {
+                    CopyFields(c, (Component)pair.Value, map);
+                    Deserialized((Component)pair.Value);
+                }
             clone.name = src.name + "(Clone)";
             if (position.HasValue) clone.transform.position = position.Value;
             if (rotation.HasValue) clone.transform.rotation = rotation.Value;
@@ -219,6 +227,19 @@ namespace UnityEngine
                     f.SetValue(to, MapValue(f.GetValue(from), map));
                 }
             }
+        }
+
+        /// <summary>A script of a scene or prefab comes with its serialised arrays and strings never null,
+        /// as the inspector leaves them.</summary>
+        static void Deserialized(Component c)
+        {
+            if (c.GetType().Assembly == typeof(World).Assembly) return;
+            foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+                if (f.GetValue(c) == null && !f.IsDefined(typeof(NonSerializedAttribute)))
+                {
+                    if (f.FieldType.IsArray) f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+                    else if (f.FieldType == typeof(string)) f.SetValue(c, "");
+                }
         }
 
         static object MapValue(object v, Dictionary<Object, Object> map)
