@@ -20,7 +20,11 @@ public abstract class GameTest : IDisposable
         Scenes.Register();
     }
 
-    public virtual void Dispose() => Assert.Empty(Host.Errors);
+    public virtual void Dispose()
+    {
+        if (Directory.Exists(saveFolder)) Directory.Delete(saveFolder, true);
+        Assert.Empty(Host.Errors);
+    }
 
     protected static GameController GC => GameController.gameVariables;
     protected static GameObject Hero => GameController.gameVariables.player;
