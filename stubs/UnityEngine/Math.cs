@@ -85,7 +85,7 @@ namespace UnityEngine
         public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
     }
 
-    public static class Mathf
+    internal static class Mathf
     {
         public static float Clamp01(float v) => v < 0 ? 0 : v > 1 ? 1 : v;
     }

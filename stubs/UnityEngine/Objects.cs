@@ -209,7 +209,6 @@ namespace UnityEngine
         internal MonoBehaviour owner;
         internal double resumeAt;
         internal int resumeFrame;
-        internal Coroutine waitingOn;
         internal bool done;
     }
 

@@ -328,13 +328,8 @@ namespace UnityEngine
             try { more = co.routine.MoveNext(); }
             catch (Exception e) { Error(co.owner, "coroutine", e); more = false; }
             if (!more) { co.done = true; return; }
-            co.waitingOn = null;
-            switch (co.routine.Current)
-            {
-                case WaitForSeconds w: co.resumeAt = time + w.seconds; co.resumeFrame = 0; break;
-                case Coroutine inner: co.waitingOn = inner; break;
-                default: co.resumeAt = 0; co.resumeFrame = frame + 1; break;
-            }
+            if (co.routine.Current is WaitForSeconds w) { co.resumeAt = time + w.seconds; co.resumeFrame = 0; }
+            else { co.resumeAt = 0; co.resumeFrame = frame + 1; }
         }
 
         static void StopCoroutines(GameObject go)
@@ -347,8 +342,7 @@ namespace UnityEngine
             foreach (Coroutine co in coroutines.ToList())
             {
                 if (co.done) continue;
-                bool ready = co.waitingOn != null ? co.waitingOn.done
-                    : co.resumeFrame > 0 ? frame >= co.resumeFrame : time + 1e-6 >= co.resumeAt;
+                bool ready = co.resumeFrame > 0 ? frame >= co.resumeFrame : time + 1e-6 >= co.resumeAt;
                 if (ready) Step(co);
             }
             coroutines.RemoveAll(c => c.done);
