@@ -44,7 +44,6 @@ namespace UnityEngine
     {
         internal readonly List<Component> components = new List<Component>();
         internal bool activeFlag = true, live, prefab, keep;
-        internal readonly int id = World.NextId();
         public string tag = "Untagged";
         public int layer;
 

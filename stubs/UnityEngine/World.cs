@@ -21,10 +21,8 @@ namespace UnityEngine
         internal static readonly List<AudioClip> clipsAtPoint = new List<AudioClip>();
         static readonly Dictionary<(Type, string), MethodInfo[]> methods = new Dictionary<(Type, string), MethodInfo[]>();
         internal static double time, unscaledTime, fixedAccumulator;
-        internal static int frame, scene = -1, pendingLoad = -1, nextId;
+        internal static int frame, scene = -1, pendingLoad = -1;
         internal static bool quitRequested;
-
-        internal static int NextId() => nextId++;
 
         internal static void Reset()
         {
