@@ -21,6 +21,7 @@ public class BoxBehaviour : MonoBehaviour {
 	void OnEnable(){
 		isHited = false;
 		GetComponent<Rigidbody2D> ().isKinematic = true;
+		GetComponent<Rigidbody2D> ().velocity = Vector2.zero;
 		transform.rotation = Quaternion.identity;
 
 	}

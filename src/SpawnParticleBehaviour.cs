@@ -129,6 +129,7 @@ public class SpawnParticleBehaviour : MonoBehaviour
         finishedAnimation = false;
         //restart the animation
         spawnLight.transform.localPosition = new Vector3(0, 0, 2);
+        spawnLight.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
         spawnAnim.SetActive(false);
         spawnLight.SetActive(true);
         sign.SetActive(true);

@@ -92,6 +92,10 @@ public class LevelObjectTests : GameTest
         Assert.Equal(3, Count("BoxDeath(Clone)"));
         Assert.InRange(Count("Diamond(Clone)"), 3, 12);
         Assert.True(boxes[0].transform.position.y < 1);
+        var spot = boxes[2].transform.position;
+        boxes[2].gameObject.SetActive(true);
+        Run(0.5f);
+        Assert.Equal(spot, boxes[2].transform.position);
     }
 
     [Fact]

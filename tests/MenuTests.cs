@@ -237,6 +237,7 @@ public class MenuTests : GameTest
         SaveAt(20);
         Assert.False(first.spawnAnim.activeSelf);
         Assert.True(first.spawnLight.activeSelf && first.sign.activeSelf);
+        Assert.Equal(new Vector3(0, 0, 2), first.spawnLight.transform.localPosition);
         var bar = Scenes.Obj("Barrier", 24, 0.5f, null);
         Scenes.Box(bar, 1, 2, true);
         bar.AddComponent<BarrierBehaviour>();
