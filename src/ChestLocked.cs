@@ -65,7 +65,7 @@ public class ChestLocked : MonoBehaviour
             isTouched = false;
             cangetInput = false;
         }
-        if (textBoxObject.activeSelf)
+        if (obj.tag == "Player" && textBoxObject.activeSelf)
         {
             winCont.Close(true);
         }

@@ -43,9 +43,8 @@ public class  DiamondMovingBehaviour : MonoBehaviour
 			DiamondPickUP(obj.gameObject);
 		}
 		
-		// This check is separate from the player branch and has no isTouched guard, so a
-		// "Nightmare" object can still consume a diamond the player already took.
-		if (obj.name.Contains ("Nightmare")) 
+		// A "Nightmare" object consumes a diamond that nobody has taken yet.
+		if (obj.name.Contains ("Nightmare") && !isTouched) 
 		{
 			isTouched = true;	
 			DiamonEnemy();

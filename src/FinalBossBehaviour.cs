@@ -48,8 +48,8 @@ public class FinalBossBehaviour : MonoBehaviour {
 			}
 			yield return new WaitForSeconds(0.05f);
 			Instantiate(enemyNigh, enemySpawnPoint.position, enemySpawnPoint.rotation);
-			Instantiate(enemyNigh, enemySpawnPoint2.position, enemySpawnPoint.rotation);
-			Instantiate(enemyNigh, enemySpawnPoint3.position, enemySpawnPoint.rotation);
+			Instantiate(enemyNigh, enemySpawnPoint2.position, enemySpawnPoint2.rotation);
+			Instantiate(enemyNigh, enemySpawnPoint3.position, enemySpawnPoint3.rotation);
 			yield return new WaitForSeconds(1.5f);
 			boosAudio.Play();
 		}

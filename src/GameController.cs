@@ -385,9 +385,12 @@ public class GameController : MonoBehaviour {
 		data.foundCaspar = foundCaspar;
 
 		//save these all 
-		data.WriteTo(file);
-		//close file
-		file.Close();
+		try{
+			data.WriteTo(file);
+		}finally{
+			//close file, even when writing fails
+			file.Close();
+		}
 	}
 
 	public void PlayerDie(){
@@ -416,9 +419,13 @@ public class GameController : MonoBehaviour {
 			//bring file open system to read file
 			FileStream file = File.Open(Application.persistentDataPath + "/saveRed.dat", FileMode.Open);
 			//give savedata class all data from file
-			SaveData data = SaveData.ReadFrom(file);
-			//close file
-			file.Close();
+			SaveData data;
+			try{
+				data = SaveData.ReadFrom(file);
+			}finally{
+				//close file, even when reading fails
+				file.Close();
+			}
 		
 			//save diamond count to script var
 			numOfDiamonds = data.numOfDiamonds;
@@ -457,9 +464,13 @@ public class GameController : MonoBehaviour {
 			//bring file open system to read file
 			FileStream file = File.Open(Application.persistentDataPath + "/saveRed.dat", FileMode.Open);
 			//give savedata class all data from file
-			SaveData data = SaveData.ReadFrom(file);
-			//close file
-			file.Close();
+			SaveData data;
+			try{
+				data = SaveData.ReadFrom(file);
+			}finally{
+				//close file, even when reading fails
+				file.Close();
+			}
 			
 			//save diamond count to script var
 			numOfDiamonds = data.numOfDiamonds;

@@ -85,14 +85,14 @@ public class IntroController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Alpha drops by deltaTime each frame, so a full fade takes about 1 second. Clamping happens
-	/// only after alpha overshoots below 0, which is the point where the flag ends the fade.
+	/// Alpha drops by deltaTime each frame, so a full fade takes about 1 second. The group keeps
+	/// alpha within 0..1, so the flag ends the fade once alpha reaches 0.
 	/// </summary>
 	void fadeOutText(){
 		if(introTextCanvas.alpha > 0){
 			introTextCanvas.alpha -= Time.deltaTime;
 		}
-		if(introTextCanvas.alpha < 0){
+		if(introTextCanvas.alpha <= 0){
 			introTextCanvas.alpha = 0;
 			fadeoutText = false;
 		}
@@ -102,7 +102,7 @@ public class IntroController : MonoBehaviour {
 		if(introTextCanvas.alpha < 1){
 			introTextCanvas.alpha += Time.deltaTime;
 		}
-		if(introTextCanvas.alpha > 1){
+		if(introTextCanvas.alpha >= 1){
 			introTextCanvas.alpha = 1;
 			fadeinTextbol = false;
 		}

@@ -50,10 +50,10 @@ public class IntroTextbox : MonoBehaviour
                 audio_.Play();
             }
 
-            // Stays true on every frame after the last line is reached while canGetInput holds, so
-            // the coroutine is started again each of those frames.
+            // Input ends once the last line is reached, so the coroutine starts only once.
             if (textID == texts.Length - 1 )
             {
+                intControl.canGetInput = false;
                 StartCoroutine(transpotToLastText());
             }
         }

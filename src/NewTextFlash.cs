@@ -19,13 +19,13 @@ public class NewTextFlash : MonoBehaviour {
 	}
 	/// <summary>
 	/// Alpha moves by one unit per second, so fading out and back in takes about two seconds. The
-	/// direction flips only after the value passes its limit and is clamped.
+	/// direction flips once the value reaches its limit, where the group keeps it.
 	/// </summary>
 	void FadeOut(){
 		if (cv.alpha > 0) {
 			cv.alpha -= Time.deltaTime;
 		}
-		if (cv.alpha < 0) {
+		if (cv.alpha <= 0) {
 			cv.alpha = 0;
 			fadeIn = true;
 		}
@@ -34,7 +34,7 @@ public class NewTextFlash : MonoBehaviour {
 		if (cv.alpha < 1) {
 			cv.alpha += Time.deltaTime;
 		}
-		if (cv.alpha > 1) {
+		if (cv.alpha >= 1) {
 			cv.alpha = 1;
 			fadeIn = false;
 		}

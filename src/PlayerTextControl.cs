@@ -14,6 +14,7 @@ public class PlayerTextControl : MonoBehaviour
     {
         messageBox.SetActive(true);
         AudioSource.PlayClipAtPoint(grwol,Vector3.zero);
+        StopAllCoroutines();
         StartCoroutine(HideMessage());
     }
 

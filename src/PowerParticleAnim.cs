@@ -11,9 +11,10 @@
         public GameObject powerUp;
         void Start()
         {
-            // Looks up the "Player" tag only once, in Start, so the target is missed if the player
-            // is tagged "HitPlayer" at that moment.
+            // Looks up the player once, in Start, under either of its tags, since it is tagged
+            // "HitPlayer" for a moment after a hit.
             target = GameObject.FindGameObjectWithTag("Player");
+            if (target == null) target = GameObject.FindGameObjectWithTag("HitPlayer");
             StartCoroutine(AnimationOfPower());
         }
         IEnumerator AnimationOfPower()

@@ -92,8 +92,7 @@ public class TalkBehaviour : MonoBehaviour {
         }
     }
     /// <summary>
-    /// Leaving the trigger closes an open window even when the collider is not the player, so any
-    /// exiting collider can cut a dialogue short.
+    /// The player leaving the trigger closes an open window.
     /// </summary>
     private void OnTriggerExit2D(Collider2D obj) {
         if (obj.tag == "Player") {
@@ -101,7 +100,7 @@ public class TalkBehaviour : MonoBehaviour {
             isTouched = false;
             cangetInput = false;
         }
-        if (textBoxObject.activeSelf) {
+        if (obj.tag == "Player" && textBoxObject.activeSelf) {
             winCont.Close(true);
         }
 

@@ -100,9 +100,10 @@ public class MenuTests : GameTest
         Assert.StartsWith("Chapter 1", Text("IntroText"));
         Assert.Equal(0, GC.numOfDiamonds + GC.progressID);
         Assert.All(flags, f => Assert.False(Flag(f)));
-        Run(7);
+        Run(8);
         Assert.StartsWith("20 years", Text("IntroText"));
-        Run(33);
+        Assert.Equal(1, Find("IntroText").GetComponent<CanvasGroup>().alpha);
+        Run(32);
         Assert.Equal(40, CamX);
         Assert.False(Find("IntroText").activeSelf);
         Assert.False(Find("TextBox").activeSelf);

@@ -79,6 +79,8 @@ namespace UnityEngine
 
     public class CanvasGroup : Behaviour
     {
-        public float alpha = 1f;
+        float a = 1f;
+        /// <summary>Kept within 0..1, as the engine keeps it.</summary>
+        public float alpha { get => a; set => a = Mathf.Clamp01(value); }
     }
 }

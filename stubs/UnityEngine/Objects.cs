@@ -193,6 +193,7 @@ namespace UnityEngine
         [NonSerialized] internal bool started;
 
         public Coroutine StartCoroutine(IEnumerator routine) => World.StartCoroutine(this, routine);
+        public void StopAllCoroutines() => World.StopCoroutines(this);
     }
 
     public class YieldInstruction { }

@@ -147,7 +147,7 @@ namespace UnityEngine
             else if (obj is Component c && !(c is Transform))
             {
                 if (c is Behaviour b && b.notified) { b.notified = false; Send(b, "OnDisable"); }
-                if (c is MonoBehaviour mb) foreach (Coroutine co in coroutines) if (co.owner == mb) co.done = true;
+                if (c is MonoBehaviour mb) StopCoroutines(mb);
                 c.go.components.Remove(c);
                 c.destroyed = true;
             }
@@ -333,6 +333,11 @@ namespace UnityEngine
         static void StopCoroutines(GameObject go)
         {
             foreach (Coroutine co in coroutines) if (co.owner.go == go) co.done = true;
+        }
+
+        internal static void StopCoroutines(MonoBehaviour owner)
+        {
+            foreach (Coroutine co in coroutines) if (co.owner == owner) co.done = true;
         }
 
         static void RunCoroutines()
