@@ -75,7 +75,6 @@ public class ChestLocked : MonoBehaviour
     {
         if (isTouched && Input.GetButtonDown("Submit") && textBoxObject.activeSelf == false && cangetInput)
         {
-                GameController.GameProgress progr = GameController.gameVariables.gameProgress;
                 // The locked clip plays at the world origin, not at the chest, so its loudness
                 // depends on where the listener is.
                 AudioSource.PlayClipAtPoint(locked, Vector3.zero);
