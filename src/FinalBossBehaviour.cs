@@ -74,7 +74,7 @@ public class FinalBossBehaviour : MonoBehaviour {
 		// A health of zero or less set in the inspector kills the boss on its first hit.
 		if(health <=0){
 			Instantiate(boosDeath, transform.position, Quaternion.identity);
-			GameController.gameVariables.UpdateProgress(18);
+			GameController.gameVariables.UpdateProgress((int)GameController.GameProgress.FINAL_BOSS_DEFEATED);
 			Destroy(gameObject);
 		}
 	}

@@ -22,7 +22,7 @@ public class Flytalk : MonoBehaviour
     /// </summary>
     void OnEnable()
     {
-        GameController.gameVariables.UpdateProgress(21);
+        GameController.gameVariables.UpdateProgress((int)GameController.GameProgress.HAVE_FLY_WITH_YOU);
         wc.texts = text1;
         wc.windowType = GeneralWindowControl.WindowType.CUTSCENE;
         uicontrol.SetActiveWindow(textBoxObject);

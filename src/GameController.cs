@@ -159,7 +159,7 @@ public class GameController : MonoBehaviour {
 			// The player does not exist during this wait, so UpdateState or PlayerDie called in
 			// this window would touch a missing player.
 			yield return new WaitForSeconds(5f);
-			ChangeMusic(2);
+			ChangeMusic((int)GameMusics.OPEN_AIR);
 			player = Instantiate(playerObj, newGameSpawn.transform.position, newGameSpawn.transform.rotation) as GameObject;
 			UpdateState(GameState.PLAYING);
 			numOfDiamonds = 0;

@@ -35,7 +35,7 @@
                        // update presumably moves past ARTUO_FOUND, so this runs only once.
                        if (!textBoxObject.activeSelf) {
                         knightAnim.SetBool("Die", true);
-                        GameController.gameVariables.UpdateProgress(20);
+                        GameController.gameVariables.UpdateProgress((int)GameController.GameProgress.ARTUO_FLY);
                         StartCoroutine(TranformInFly());
                         }
                        break;
@@ -61,7 +61,7 @@
          gameObject.SetActive(false);
      }
     public void FinalTalk(){
-        GameController.gameVariables.UpdateProgress(19);
+        GameController.gameVariables.UpdateProgress((int)GameController.GameProgress.ARTUO_FOUND);
         wc.texts = text2;
         wc.windowType = GeneralWindowControl.WindowType.TALKCUTSCENE;
         uicontrol.SetActiveWindow(textBoxObject);

@@ -142,20 +142,20 @@ public class TalkBehaviour : MonoBehaviour {
                             winCont.texts = textToShow;
                             uiControl.SetActiveWindow(textBoxObject);
 
-                            GameController.gameVariables.UpdateProgress(6);
+                            GameController.gameVariables.UpdateProgress((int)GameController.GameProgress.IGORTHIRDTALK);
                             break;
                         case GameController.GameProgress.FIRSTMETALFOUND:
                             igorAttack.Play();
                             winCont.texts = igorTexts;
                             winCont.windowType = GeneralWindowControl.WindowType.TALKCUTSCENE;
                             uiControl.SetActiveWindow(textBoxObject);
-                            GameController.gameVariables.UpdateProgress(5);
+                            GameController.gameVariables.UpdateProgress((int)GameController.GameProgress.IGORSECONDTALK);
                             break;
                         case GameController.GameProgress.FIRST_BOSS_DEFEATED:
                             winCont.texts = chTexts6;
                             winCont.windowType = GeneralWindowControl.WindowType.CUTSCENE;
                             uiControl.SetActiveWindow(textBoxObject);
-                            GameController.gameVariables.UpdateProgress(14);
+                            GameController.gameVariables.UpdateProgress((int)GameController.GameProgress.GO_TALK_TO_LUCA);
                             break;
                         default:
                             winCont.windowType = GeneralWindowControl.WindowType.SIGN;
@@ -180,7 +180,7 @@ public class TalkBehaviour : MonoBehaviour {
                             textToShow = igorTexts2;
                             winCont.texts = textToShow;
                             uiControl.SetActiveWindow(textBoxObject);
-                            GameController.gameVariables.UpdateProgress(10);
+                            GameController.gameVariables.UpdateProgress((int)GameController.GameProgress.IGOR_AWAKE);
                             break;
                         case GameController.GameProgress.GOT_LUCA_SOUL:
                             // The Balthazar cutscene plays only once, needing the red diamond, and
@@ -206,7 +206,7 @@ public class TalkBehaviour : MonoBehaviour {
                             }
                             break;
                         case GameController.GameProgress.HAVE_FLY_WITH_YOU:
-                            GameController.gameVariables.UpdateProgress(22);
+                            GameController.gameVariables.UpdateProgress((int)GameController.GameProgress.LAST_SCENE_READY);
                             winCont.windowType = GeneralWindowControl.WindowType.EFFECT_CUT2;
                             winCont.tlk = this;
                             winCont.texts = igorTexts5;
@@ -224,7 +224,7 @@ public class TalkBehaviour : MonoBehaviour {
                     switch (GameController.gameVariables.gameProgress) {
                         case GameController.GameProgress.HAVEIGORSOUL:
                             winCont.windowType = GeneralWindowControl.WindowType.TALKCUTSCENE;
-                            GameController.gameVariables.UpdateProgress(8);
+                            GameController.gameVariables.UpdateProgress((int)GameController.GameProgress.FOUND_LUCA);
                             winCont.texts = igorTexts;
                             uiControl.SetActiveWindow(textBoxObject);
                             break;
@@ -234,7 +234,7 @@ public class TalkBehaviour : MonoBehaviour {
                             textToShow = igorTexts3;
                             winCont.texts = textToShow;
                             uiControl.SetActiveWindow(textBoxObject);
-                            GameController.gameVariables.UpdateProgress(15);
+                            GameController.gameVariables.UpdateProgress((int)GameController.GameProgress.HAVE_LUCA_SOUL);
                             break;
                         default:
                             winCont.windowType = GeneralWindowControl.WindowType.SIGN;
@@ -312,12 +312,12 @@ public class TalkBehaviour : MonoBehaviour {
                                     winCont.texts = textToShow;
                                     ch.ShowMessageAngry();
                                     uiControl.SetActiveWindowInDelay(1.5f, textBoxObject);
-                                    StartCoroutine(UpdateStateLate(1.5f, 6));
+                                    StartCoroutine(UpdateStateLate(1.5f, (int)GameController.GameProgress.IGORTHIRDTALK));
                                 }
                                 break;
                             case GameController.GameProgress.IGORTHIRDTALK:
                                 cangetInput = false;
-                                GameController.gameVariables.UpdateProgress(7);
+                                GameController.gameVariables.UpdateProgress((int)GameController.GameProgress.HAVEIGORSOUL);
                                 winCont.texts = igorTexts5;
                                 winCont.windowType = GeneralWindowControl.WindowType.CUTSCENE;
                                 winCont.tlk = this;
@@ -333,7 +333,7 @@ public class TalkBehaviour : MonoBehaviour {
                         switch (GameController.gameVariables.gameProgress) {
                             case GameController.GameProgress.FOUND_LUCA:
                                 cangetInput = false;
-                                GameController.gameVariables.UpdateProgress(9);
+                                GameController.gameVariables.UpdateProgress((int)GameController.GameProgress.LUCA_FIRST_TALK);
                                 winCont.windowType = GeneralWindowControl.WindowType.CUTSCENE;
                                 textToShow = igorTexts2;
                                 winCont.texts = textToShow;
@@ -343,7 +343,7 @@ public class TalkBehaviour : MonoBehaviour {
                                 break;
                             case GameController.GameProgress.HAVE_LUCA_SOUL:
                                 cangetInput = false;
-                                GameController.gameVariables.UpdateProgress(16);
+                                GameController.gameVariables.UpdateProgress((int)GameController.GameProgress.GOT_LUCA_SOUL);
                                 winCont.texts = igorTexts4;
                                 winCont.windowType = GeneralWindowControl.WindowType.CUTSCENE;
                                 winCont.tlk = this;
@@ -360,7 +360,7 @@ public class TalkBehaviour : MonoBehaviour {
                         switch (GameController.gameVariables.gameProgress) {
                             case GameController.GameProgress.IGOR_AWAKE:
                                 cangetInput = false;
-                                GameController.gameVariables.UpdateProgress(11);
+                                GameController.gameVariables.UpdateProgress((int)GameController.GameProgress.IGOR_WAKEREADY);
                                 winCont.texts = igorTexts3;
                                 winCont.windowType = GeneralWindowControl.WindowType.CUTSCENE;
                                 winCont.tlk = this;
@@ -369,7 +369,7 @@ public class TalkBehaviour : MonoBehaviour {
                                 break;
                             case GameController.GameProgress.LAST_SCENE_READY:
                                 cangetInput = false;
-                                GameController.gameVariables.UpdateProgress(23);
+                                GameController.gameVariables.UpdateProgress((int)GameController.GameProgress.LAST_SCENE_READY2);
                                 winCont.texts = chTexts6;
                                 winCont.windowType = GeneralWindowControl.WindowType.CUTSCENE;
                                 winCont.tlk = this;
